@@ -28,6 +28,7 @@ public static class SocialNetworkScene
 
         SNManager threadList = global::Build.UI("ThreadList", snCanvas.transform, typeof(SNManager)).GetComponent<SNManager>();
         threadList.snCharacters = characters;
+        threadList.snapBackgrounds = new SNManager.snapBG[0];
         threadList.threadCardPrefab = ThreadCardPrefab();
 
         GameObject dialogue = new GameObject("Dialogue", typeof(DialogueRunner), typeof(GoldenSNSUI), typeof(GoldenVariableStorage));
@@ -57,6 +58,7 @@ public static class SocialNetworkScene
         SNManager board = global::Build.UI("SnapBoard", scrollView.transform, typeof(SNManager)).GetComponent<SNManager>();
         board.isThreadList = false;
         board.snCharacters = characters;
+        board.snapBackgrounds = threadList.snapBackgrounds;
         board.headerStandIn = headerStandIn;
         board.cardPrefab = ImagePrefab("Post", "snap_post");
         board.oldCardPrefab = ImagePrefab("OldPost", "snap_post_old");
