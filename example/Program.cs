@@ -43,6 +43,7 @@ public static class Program
     /// </summary>
     public static string Execute(string command)
     {
+        Player.openedURL = null;
         string[] words = command.Trim().Split(' ', 2);
         string argument = words.Length > 1 ? words[1] : "";
         var centre = new Vector3(ScreenWidth / 2, Player.screenHeight / 2f, 0);

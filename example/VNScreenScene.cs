@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Yarn.Unity;
 using Yarn.Unity.Golden;
@@ -49,7 +48,7 @@ public static class VNScreenScene
 
         GameObject header = global::Build.UI("Header", canvas.transform, typeof(Image));
         ((RectTransform)header.transform).sizeDelta = new Vector2(1080, 200);
-        ui.backButton = global::Build.Button("BackButton", header.transform, "<", () => SceneManager.LoadScene("ScheduleScreen")).gameObject;
+        ui.backButton = global::Build.Button("BackButton", header.transform, "<", null).gameObject;
         ui.backButton.AddComponent<BackButtonAnimator>();
         ui.FFButton = global::Build.Button("FFButton", header.transform, ">>", ui.ToggleFastFoward).gameObject;
         GameObject playImage = global::Build.UI("PlayImage", ui.FFButton.transform, typeof(Image));
