@@ -54,27 +54,23 @@ public class StartTests
     public void ProgressSurvivesARestart()
     {
         string saveFolder = Fresh.Start();
-        ApplicationModel.selectedScene = "Day1 Math";
-        Program.Execute("scene VNScreen");
-        for (int i = 0; i < 6 && Player.loadedScene == "VNScreen"; i++) Program.Execute("tap");
+        Program.Execute("drag 100 1000");
+        Program.Execute("tap");
+        Program.Execute("tap");
+        Program.Execute("type Sam");
+        Program.Execute("click ConfirmButton");
+        for (int i = 0; i < 30 && GameObject.Find("Option 1") == null; i++) Program.Execute("tap");
+        Program.Execute("click Option 1");
+        Program.Execute("tap");
         Assert.Equal("ScheduleScreen", Player.loadedScene);
 
         Game.current = new Game();
-        ApplicationModel.selectedScene = ApplicationModel.FIRST_SCENE;
         Program.Start(saveFolder);
-        SaveLoad.Load();
-        Assert.Equal("2", FindVariable("$day"));
-        Game.current.visitedNodesVN.Add(ApplicationModel.FIRST_SCENE);
-        SaveLoad.Save();
         Program.Execute("drag 100 1000");
 
         Assert.Equal("Start", Player.loadedScene);
-        Assert.Contains("Day1 Math", Game.current.visitedNodesVN);
-    }
-
-    static string FindVariable(string name)
-    {
-        return Game.current.variables.Find(v => v.name == name).value;
+        Assert.Contains(ApplicationModel.FIRST_SCENE, Game.current.visitedNodesVN);
+        Assert.Equal("Sam", Game.current.variables.Find(v => v.name == "$MC").value);
     }
 
     [Fact]

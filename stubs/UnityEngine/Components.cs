@@ -89,14 +89,12 @@ namespace UnityEngine
         Began,
         Moved,
         Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public struct Touch
     {
         public TouchPhase phase;
-        public Vector2 position;
         public Vector2 deltaPosition;
     }
 
@@ -125,8 +123,6 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXPlayer,
-        WindowsPlayer,
         LinuxPlayer,
         IPhonePlayer,
         Android

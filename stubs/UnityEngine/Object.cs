@@ -21,7 +21,6 @@ namespace UnityEngine
             GameObject copy = Player.Clone(source, map);
             copy.name = source.name + "(Clone)";
             copy.transform.SetParent(parent, worldPositionStays);
-            Player.Awaken(copy);
             return (T)map[original];
         }
 
@@ -73,8 +72,6 @@ namespace UnityEngine
             if (component is MonoBehaviour behaviour) Player.behaviours.Add(behaviour);
             return component;
         }
-
-        public GameObject gameObject => this;
 
         public bool activeSelf => active;
 

@@ -82,7 +82,7 @@ namespace UnityEngine
             Input.mousePosition = position;
             Input.down = Input.held = true;
             Input.touches.Clear();
-            Input.touches.Add(new Touch { phase = TouchPhase.Began, position = position });
+            Input.touches.Add(new Touch { phase = TouchPhase.Began });
         }
 
         public static void Move(Vector3 position)
@@ -90,7 +90,7 @@ namespace UnityEngine
             Vector2 delta = position - Input.mousePosition;
             Input.mousePosition = position;
             Input.touches.Clear();
-            Input.touches.Add(new Touch { phase = TouchPhase.Moved, position = position, deltaPosition = delta });
+            Input.touches.Add(new Touch { phase = TouchPhase.Moved, deltaPosition = delta });
         }
 
         public static void Release()
@@ -98,7 +98,7 @@ namespace UnityEngine
             Input.held = false;
             Input.up = true;
             Input.touches.Clear();
-            Input.touches.Add(new Touch { phase = TouchPhase.Ended, position = Input.mousePosition });
+            Input.touches.Add(new Touch { phase = TouchPhase.Ended });
         }
 
         public static void Step(int frames)

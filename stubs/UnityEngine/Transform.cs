@@ -13,11 +13,7 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent
-        {
-            get => parentTransform;
-            set => SetParent(value, true);
-        }
+        public Transform parent => parentTransform;
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
@@ -33,7 +29,7 @@ namespace UnityEngine
                 position = world;
                 localScale = newParent == null ? worldScale : Divide(worldScale, newParent.lossyScale);
             }
-            if (newParent == null || newParent.gameObject.activeInHierarchy) Player.Awaken(gameObject);
+            Player.Awaken(gameObject);
         }
 
         /// <summary>
