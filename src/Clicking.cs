@@ -28,11 +28,11 @@ public class Clicking : MonoBehaviour
         try
         {
             // Needs an object named "Audio Source_Clicks". If Find returns null, the next line
-            // throws NullReferenceException, which this catch does not handle.
+            // throws NullReferenceException, and the warning below is logged.
             GameObject audioObject = GameObject.Find("Audio Source_Clicks");
             source = audioObject.GetComponent<AudioSource>();
         }
-        catch (MissingReferenceException e)
+        catch (System.Exception e)
         {
             Debug.Log(e);
             Debug.Log("Warning: no audio source set for " + gameObject.name);
@@ -61,7 +61,7 @@ public class Clicking : MonoBehaviour
             source.Play(); ;
 
         }
-        catch (UnassignedReferenceException e)
+        catch (System.Exception e)
         {
             Debug.Log("Error: " + e);
         }

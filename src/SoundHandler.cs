@@ -24,15 +24,19 @@ public class SoundHandler : MonoBehaviour {
 			}
 				
 
-			// A different clip still playing gets a 1-second fade. StartMusic waits for it to stop
-			// before switching clips.
+			// A different clip still playing gets a 1-second fade, unless one is already running.
+			// StartMusic waits for it to stop before switching clips.
 			if(sounds.clip != null && sounds.clip.name != soundFileName) {
-				if(sounds.isPlaying) {
+				if(sounds.isPlaying && fadingCoroutine == null) {
 					fadingCoroutine = FadeOut(sounds, 1f);
 					StartCoroutine(fadingCoroutine);
 				}
 			}
 
+			// A request still waiting for the old clip to stop is replaced by this newer one.
+			if(startingCoroutine != null) {
+				StopCoroutine(startingCoroutine);
+			}
 			startingCoroutine = StartMusic(sounds, soundFileName);
 
 			StartCoroutine(startingCoroutine);
@@ -54,20 +58,21 @@ public class SoundHandler : MonoBehaviour {
 
 			// If no clip in audioList matches, this 2-second silent mono clip at 44.1 kHz plays.
 			// The names are compared without regard to case.
-			var selected = AudioClip.Create("temp", 88200, 1, 44100, true);
+			AudioClip selected = null;
 				
 			for(int i = 0; i < audioList.Length; i++) {
 				if(soundFileName.ToLower() == audioList[i].name.ToLower()) {
 					selected = audioList[i];
 				}
 			}
+			if(selected == null) {
+				selected = AudioClip.Create("temp", 88200, 1, 44100, true);
+			}
 			sounds.clip = selected;
 			sounds.PlayDelayed(0);
 
 			Debug.Log("Playing song: " + sounds.clip.name);
 
-			// startingCoroutine is shared, so a second play call made before this one finishes
-			// points it at the newer coroutine.
 			StopCoroutine(startingCoroutine);
 		}
 
@@ -105,6 +110,7 @@ public class SoundHandler : MonoBehaviour {
 
 
 			StopCoroutine(fadingCoroutine);
+			fadingCoroutine = null;
         }
 
 }

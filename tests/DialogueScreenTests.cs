@@ -177,6 +177,25 @@ public class DialogueScreenTests
     }
 
     [Fact]
+    public void TheLatestOfTwoPlayCommandsMadeDuringAFadePlays()
+    {
+        ToLine(1);
+        SoundHandler sound = GameObject.Find("SoundSystem").GetComponent<SoundHandler>();
+        AudioSource music = Program.FindActive<AudioSource>("Audio Source_BGM");
+        sound.playMusic("school");
+        sound.playMusic("morning");
+        Player.StepSeconds(2);
+        Assert.Equal("morning", music.clip.name);
+
+        sound.playMusic("school");
+        sound.playMusic("rain");
+        Player.StepSeconds(2);
+        Assert.Equal("temp", music.clip.name);
+        Assert.True(music.isPlaying);
+        Assert.Equal(1f, music.volume);
+    }
+
+    [Fact]
     public void FastForwardAdvancesWithoutTaps()
     {
         ToLine(2);
@@ -187,6 +206,18 @@ public class DialogueScreenTests
 
         Program.Execute("click FFButton");
         Assert.False(Active("PlayImage"));
+    }
+
+    [Fact]
+    public void FastForwardTurnedOnMidLineFinishesThatLineFirst()
+    {
+        ToLine(6);
+        QuickTap();
+        Player.Step(5);
+        Assert.StartsWith("Class", Shown("LineText"));
+        GameObject.Find("FFButton").GetComponent<Button>().onClick.Invoke();
+        Player.Step(10);
+        Assert.Equal("Kai, is this the new student?", Shown("LineText"));
     }
 
     [Fact]
@@ -256,6 +287,17 @@ public class DialogueScreenTests
         Assert.Equal("Hi", Shown("LineText"));
         Assert.Equal(sprite, Sprite("Kai").sprite.name);
         Assert.Equal(x, Sprite("Kai").transform.position.x);
+    }
+
+    [Fact]
+    public void ALineWithoutASpeakerShowsBlankAndWaits()
+    {
+        GoldenDialogueUI ui = Ui();
+        ui.StartCoroutine(ui.RunLine(new Yarn.Line("The bell rings.")));
+        Player.StepSeconds(1);
+
+        Assert.Equal("", Shown("LineText"));
+        Assert.True(Active("ContinueIcon"));
     }
 
     [Theory]

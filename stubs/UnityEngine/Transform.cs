@@ -64,7 +64,7 @@ namespace UnityEngine
             position += translation;
         }
 
-        public Vector3 TransformVector(Vector3 vector) => Vector3.Scale(vector, lossyScale);
+        public Vector3 TransformPoint(Vector3 point) => position + Vector3.Scale(point, lossyScale);
 
         public Vector3 InverseTransformPoint(Vector3 point) => Divide(point - position, lossyScale);
 

@@ -46,7 +46,7 @@ namespace Yarn.Unity.Golden
             if (postCardNames.Count == 0)
             {
                 Vector3 pos = new Vector3(0, 0, 0);
-                Vector3 globalPos = gameObject.GetComponent<RectTransform>().TransformVector(pos);
+                Vector3 globalPos = gameObject.GetComponent<RectTransform>().TransformPoint(pos);
                 Vector3[] posAndGlobalPos = { globalPos, pos };
                 return posAndGlobalPos;
             }
@@ -72,8 +72,7 @@ namespace Yarn.Unity.Golden
                     }
                 }
 
-                // Unlike the empty branch, index 0 is the card's world position and index 1 its
-                // anchored position.
+                // Index 0 is the card's world position and index 1 its anchored position.
                 Vector3[] posAndGlobalPos = { maxPos, cards[maxPosName].card.GetComponent<RectTransform>().anchoredPosition3D };
                 return posAndGlobalPos;
             }

@@ -336,7 +336,7 @@ namespace Yarn.Unity.Golden
 
             // The line must read as name[,position][,pose]: "text", optionally followed by a ";"
             // comment. For Kai,left,happy: "Hi" ; note, character_string is "Kai,left,happy" and
-            // dialogue_text is "Hi". If the line does not match, Result gives empty strings. The
+            // dialogue_text is "Hi". If the line does not match, the groups give empty strings. The
             // name then parses as empty and the text is blank.
             const string dialogue_pattern = "(?<character_string>.+):\\s*\"(?<dialogue_text>.*)\"(;.*|\\s*)";
             // A glossary entry is written inline as {word|part of speech|definition}. Only the
@@ -345,8 +345,8 @@ namespace Yarn.Unity.Golden
 
             Regex dialogue_matcher = new Regex(dialogue_pattern);
             Regex dictionary_matcher = new Regex(dictionary_pattern);
-            string character_string = dialogue_matcher.Match(CheckVars(line.text)).Result("${character_string}");
-            string dialogue_text = dialogue_matcher.Match(CheckVars(line.text)).Result("${dialogue_text}");
+            string character_string = dialogue_matcher.Match(CheckVars(line.text)).Groups["character_string"].Value;
+            string dialogue_text = dialogue_matcher.Match(CheckVars(line.text)).Groups["dialogue_text"].Value;
             Match dictionary_match = dictionary_matcher.Match(CheckVars(line.text));
             if(dictionary_match.Success)
             {
@@ -495,7 +495,7 @@ namespace Yarn.Unity.Golden
                         }
                         // From here on the suffix is the remembered speaker. This makes an aliased
                         // line compare equal to later lines from the same character.
-                        currentCharacterName = character_name.Split('_')[1];
+                        currentCharacterName = currentCharacterName.Split('_')[1];
                     }
                 }
                 else
@@ -557,6 +557,18 @@ namespace Yarn.Unity.Golden
                 }
             }
             keyPressed = false;
+            // Fast forward turned on mid-line leaves the line typing, so it is finished here
+            if(textIsAnimating)
+            {
+                if(!isMessage)
+                {
+                    StopTextAnimation();
+                }
+                else
+                {
+                    StopMessageAnimation();
+                }
+            }
 
             // Hide the text again after the user input has been recognised
             lineText.gameObject.SetActive(false);

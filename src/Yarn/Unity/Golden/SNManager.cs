@@ -208,17 +208,17 @@ public class SNManager : MonoBehaviour {
         RectTransform currentRect = gameObject.GetComponent<RectTransform>();
         Vector2 currentPosition = currentRect.anchoredPosition;
 
-        Vector2 newPosition = targetObject.GetComponent<RectTransform>().position;
-        // The target's world position is converted into this panel's local space, so its depth
-        // below the panel top can be compared with anchoredPosition.
-        newPosition = new Vector2(currentPosition.x, transform.InverseTransformPoint(newPosition).y);
-
         // A freshly built element reports zero height until layout runs, so this waits at least
-        // one frame for a real height.
+        // one frame for a real height, and reads the position only once it is laid out.
         while (targetObject.GetComponent<RectTransform>().rect.height == 0) {
             Debug.Log("HEIGHT STILL AT 0");
             yield return null;
         }
+
+        Vector2 newPosition = targetObject.GetComponent<RectTransform>().position;
+        // The target's world position is converted into this panel's local space, so its depth
+        // below the panel top can be compared with anchoredPosition.
+        newPosition = new Vector2(currentPosition.x, transform.InverseTransformPoint(newPosition).y);
         
         Debug.Log("Old height: " + -newPosition.y);
 
