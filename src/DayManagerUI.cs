@@ -74,7 +74,7 @@ public class DayManagerUI : MonoBehaviour
             {
                 if (SL.requiredNode == nodeID)
                 {
-                    GameObject newScheduleButton = (GameObject)Instantiate(ScheduleButtonPrefab, this.gameObject.transform, true);
+                    GameObject newScheduleButton = Instantiate(ScheduleButtonPrefab, this.gameObject.transform, true);
                     // Reparents without keeping world position, so the new entry lays out under
                     // parentName.
                     newScheduleButton.transform.SetParent(parentName, false);

@@ -45,7 +45,7 @@ namespace Yarn
     public class Value
     {
         // The one value an unset variable has; compare with == or !=.
-        public static readonly Value NULL = new Value((string)null);
+        public static readonly Value NULL = new Value(null);
 
         private readonly string text;
 
