@@ -58,7 +58,7 @@ public class Clicking : MonoBehaviour
             }
 
             source.volume = VOLUME;
-            source.Play(); ;
+            source.Play();
 
         }
         catch (System.Exception e)

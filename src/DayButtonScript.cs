@@ -30,7 +30,6 @@ public class DayButtonScript : MonoBehaviour
             // Buttons for days not being shown are drawn in grey.
             string color = "#7A7A7AFF";
             Color newColor;
-            newColor = new Color();
             ColorUtility.TryParseHtmlString(color, out newColor);
             gameObject.GetComponentInChildren<Text>().color = newColor;
         }

@@ -85,9 +85,6 @@ namespace Yarn.Unity.Golden
             List<string> postCardNames = new List<string>(cards.Keys);
             Vector3[] posAndGlobalPos = GetLastCardPos();
             Debug.Log("currentposition: " + posAndGlobalPos[1]);
-            Vector3 globalPos = posAndGlobalPos[0];
-            Vector3 pos = posAndGlobalPos[1];
-            Vector3 pos4 = new Vector3(0, 0, 0);
 
             Transform postItem = Instantiate(cardPrefab, this.gameObject.transform, true);
 

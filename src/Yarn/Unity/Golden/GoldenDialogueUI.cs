@@ -262,8 +262,6 @@ namespace Yarn.Unity.Golden
 
         Dictionary<string, string> ParseCharacterDetails(string[] character_details)
         {
-            bool trueVal = true;
-
             string character_name = character_details[0];
             Dictionary<string, string> character_dict = new Dictionary<string, string>();
             character_dict["name"] = character_name;
@@ -292,7 +290,7 @@ namespace Yarn.Unity.Golden
                             character_dict["pose"] = character_details[1].Trim();
                             character_dict["position"] = "None";
                         }
-                        else if (isPosition == trueVal)
+                        else
                         {
                             character_dict["pose"] = "None";
                             character_dict["position"] = character_details[1].Trim();

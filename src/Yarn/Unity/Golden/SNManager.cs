@@ -167,7 +167,6 @@ public class SNManager : MonoBehaviour {
 
     private IEnumerator MoveToCommentsCoroutine() {
         RectTransform currentRect = gameObject.GetComponent<RectTransform>();
-        Vector2 currentPosition = currentRect.anchoredPosition;
         // 1840 is a fixed step in anchored units. The clamp below stops the scroll so the last
         // 1840 units of the content stay on screen.
         Vector2 newPosition = currentRect.anchoredPosition + new Vector2(0,1840);
