@@ -41,10 +41,10 @@ public class Clicking : MonoBehaviour
 
         Button button = gameObject.GetComponent<Button>();
         // Requires a Button on the same object.
-        button.onClick.AddListener(Test);
+        button.onClick.AddListener(PlayClickSound);
     }
 
-    void Test()
+    void PlayClickSound()
     {
         Debug.Log(gameObject.name + " was clicked.");
         try

@@ -11,14 +11,14 @@ public class TextLogManager : MonoBehaviour {
     public bool isRunning = false;
 
     public void AddTextLogEntry(string _name, string _quote) {
-		GameObject testLog = Instantiate(textLogPrefab, transform, false);
+		GameObject logEntry = Instantiate(textLogPrefab, transform, false);
         // The prefab must hold at least two Text components in order: the name first, then the
         // quote.
-        Text[] logTexts = testLog.GetComponentsInChildren<Text>();
+        Text[] logTexts = logEntry.GetComponentsInChildren<Text>();
 		logTexts[0].text = _name;
         logTexts[1].text = _quote;
 		// Built under this transform, then moved to textLogParentName without keeping world
 		// position, so the entry takes the target parent's layout.
-		testLog.transform.SetParent(textLogParentName, false);
+		logEntry.transform.SetParent(textLogParentName, false);
     }
 }
